@@ -344,7 +344,7 @@ public class GamePlay : MonoBehaviour
                 }
                 else
                 {
-                    missionDetail.text = "Kill the " + GameConstantLocal.killsCount + " Military Officers at the Checkpost. Save yourself from the fireback. Remember you have " + GameConstantLocal.BuletsGiven + " bulletsand and 1 minute to complele the mission.";
+                    missionDetail.text = "Kill the " + GameConstantLocal.killsCount + " Military Officers at the Checkpost. Save yourself from the fireback. Remember you have " + GameConstantLocal.BuletsGiven + " bullets and 1 minute to complele the mission.";
                 }
                 break;
 
