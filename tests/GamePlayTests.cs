@@ -25,6 +25,20 @@ public class GamePlayTests : GameTest
     }
 
     [Fact]
+    public void EveryBriefingStatesTheLevelsBulletsAndTime()
+    {
+        for (int n = 1; n <= 35; n++)
+        {
+            GamePlay g = LoadLevel(n);
+            float time = GameConstantLocal.timer;
+            string stated = time == 60 ? "1 minute" : time + " seconds";
+            Assert.EndsWith("Remember you have " + g.sniperScript.bulletsLeft + " bullets and " + stated + " to complele the mission.", g.missionDetail.text);
+            // Team-member levels start with the shot already fired.
+            Assert.Equal(n % 5 == 0, GameConstantLocal.bulletFired);
+        }
+    }
+
+    [Fact]
     public void AWonMissionAdvancesTheSavedLevelAndEndsInGameOver()
     {
         Run("set PlayerPrefs.Level 2");
