@@ -44,6 +44,19 @@ public static class Scenes
         return fade;
     }
 
+    /// <summary>
+    /// The six rifles, one child each, hidden until the script shows the selected one.
+    /// </summary>
+    static GameObject Rifles(string name)
+    {
+        GameObject rifles = Make(name);
+        for (int i = 0; i < 6; i++)
+        {
+            Make("Rifle " + i, rifles, false);
+        }
+        return rifles;
+    }
+
     static GameObject Loading(out Image bar)
     {
         GameObject screen = Make("LoadingScreen", null, false);
@@ -80,11 +93,7 @@ public static class Scenes
         s.buttonClick = Make<AudioSource>("ButtonClick");
         s.prevButton = Make("PrevButton");
         s.nextButton = Make("NextButton");
-        s.Guns = Make("Guns");
-        for (int i = 0; i < 6; i++)
-        {
-            Make("Rifle " + i, s.Guns, false);
-        }
+        s.Guns = Rifles("Guns");
         s.confirmationScreen = Make("ConfirmationScreen", null, false);
         s.insufficientCash = Make("InsufficientCash", null, false);
         s.insufficientCoinsStatement = Make<Text>("Statement", s.insufficientCash);
@@ -113,11 +122,7 @@ public static class Scenes
         GamePlay g = Make<GamePlay>("GamePlay");
         g.buttonClick = Make<AudioSource>("ButtonClick");
         g.bgSound = Make<AudioSource>("BgSound");
-        g.activeGun = Make("ActiveGun");
-        for (int i = 0; i < 6; i++)
-        {
-            Make("Rifle " + i, g.activeGun, false);
-        }
+        g.activeGun = Rifles("ActiveGun");
         // The player appears when the mission starts, at its level's position.
         g.player = Make("Player", null, false);
         g.playerScript = g.player.AddComponent<FPSPlayer>();
