@@ -243,7 +243,7 @@ namespace UnityEngine
         /// </summary>
         static void Send(MonoBehaviour b, string message)
         {
-            if (b.destroyed || !b.enabled || !b.gameObject.activeInHierarchy) return;
+            if (!b.enabled || !b.gameObject.activeInHierarchy) return;
             (Type, string) key = (b.GetType(), message);
             if (!messages.TryGetValue(key, out MethodInfo method))
                 messages[key] = method = key.Item1.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
