@@ -134,16 +134,16 @@ public class GamePlay : MonoBehaviour
                 GameConstantLocal.isEnd = true;
                 StartCoroutine(failedWaiter(1f));
             }
-            else if (GameConstantLocal.timer > 0 && GameConstantLocal.killsCount == 0)
+            else if (GameConstantLocal.timer > 0 && GameConstantLocal.killsCount == 0 && playerScript.hitPoints > 0)
             {
                 GameConstantLocal.isEnd = true;
                 GameConstantLocal.levelClear = true;
                 StartCoroutine(successfulWaiter(1.5f));
             }
-
-            // This chain is checked separately from the timer and kill chain above, and health is
-            // checked first within it.
-            if (playerScript.hitPoints <= 0)
+            // This chain is checked only when the timer and kill chain above ended nothing, so a
+            // mission starts one waiter. Health is checked first within it, and a dead player
+            // does not clear the level.
+            else if (playerScript.hitPoints <= 0)
             {
                 GameConstantLocal.isEnd = true;
                 GameConstantLocal.gameOver = true;
@@ -264,7 +264,10 @@ public class GamePlay : MonoBehaviour
         // while paused.
         Time.timeScale = 1;
         buttonClick.Play();
-        menuSound.GetComponent<AudioSource>().Play();
+        if (menuSound)
+        {
+            menuSound.GetComponent<AudioSource>().Play();
+        }
         if (screenFade)
         { 
           // Scene argument 1 is passed only for routing in ScreenFadeIn. When it is not above the

@@ -110,6 +110,12 @@ public class GamePlayTests : GameTest
         Assert.True(GameObject.Find("MenuSound").GetComponent<AudioSource>().isPlaying);
         Run("wait 0.6");
         Assert.Equal("MainMenu", ActiveScene);
+
+        // A level entered without the menu music still returns to the menu.
+        GameObject.Find("MenuSound").SetActive(false);
+        LoadLevel(2);
+        Run("click OnClickMainMenu", "wait 0.6");
+        Assert.Equal("MainMenu", ActiveScene);
     }
 
     [Fact]
