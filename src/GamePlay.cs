@@ -24,10 +24,10 @@ public class GamePlay : MonoBehaviour
     public GameObject control;
     public Text killsText, headshotText;
     /// <summary>
-    /// kills holds the level's target count, copied from killsCount when the briefing is set up,
-    /// not the running total.
+    /// The level's kill target, copied from killsCount when the briefing is set up.
+    /// GameConstantLocal.kills holds the running total.
     /// </summary>
-    int kills, headshots;
+    int targetKills, headshots;
     public WeaponBehavior sniperScript;
     public GameObject missionScreen;
     public GameObject pauseScreen;
@@ -206,7 +206,7 @@ public class GamePlay : MonoBehaviour
     public void updateKills()
     {
         // Shown as "current/target". For example, "1/3" means one of three required kills.
-        killsText.text = GameConstantLocal.kills + "/" + kills;
+        killsText.text = GameConstantLocal.kills + "/" + targetKills;
         headshotText.text = GameConstantLocal.headshots.ToString();
     }
 
@@ -292,7 +292,7 @@ public class GamePlay : MonoBehaviour
         // at "0/target".
         GameConstantLocal.kills = 0;
         GameConstantLocal.headshots = 0;
-        kills = GameConstantLocal.killsCount;
+        targetKills = GameConstantLocal.killsCount;
         updateKills();
         missionNo.text = "LEVEL " + GameConstantLocal.SelectedLevel;
         missionScreen.SetActive(true);
@@ -809,8 +809,8 @@ public class GamePlay : MonoBehaviour
                 break;
         } 
 
-        // This must run after the switch. setMissionText copies the new killsCount into kills for
-        // the "x/target" label.
+        // This must run after the switch. setMissionText copies the new killsCount into targetKills
+        // for the "x/target" label.
         setMissionText();
         if (PlayerPrefs.GetInt("UnLimitedBullets") == 1)
         {
